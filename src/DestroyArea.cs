@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class DestroyArea : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+
+    }
+
+    void OnTriggerEnter(Collider other)
+    {
+    }
+
+    /// <summary>
+    /// Objects leaving this area are handed to their respawn coroutine with a 0.1 second delay.
+    /// </summary>
+    void OnTriggerExit(Collider other)
+    {
+        DestructibleObject rend = other.GetComponent<DestructibleObject>();
+        if (rend)
+        {
+            Debug.Log("Dest:" + rend.name);
+            // A fresh enumerator is passed here, so this stop call does not match the coroutine
+            // started below.
+            StopCoroutine(rend.DestroyWaitForRespawn(0.1f));
+            StartCoroutine(rend.DestroyWaitForRespawn(0.1f));
+        }
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}
