@@ -57,9 +57,10 @@ public class BoosterTimer : MonoBehaviour
 
         CurrentBoosterTime += Time.fixedDeltaTime;
         
-        // e.g. 95.3 s left gives minutes 1 and seconds 35.3, shown as 1:36.
-        float minutes = Mathf.Floor((BoosterTime-CurrentBoosterTime) / 60);
-        float seconds = (BoosterTime - CurrentBoosterTime) % 60;
+        // The time left is rounded up first: e.g. 95.3 s left gives 96, shown as 1:36, and
+        // 119.98 s gives 2:00.
+        float minutes = Mathf.Floor(Mathf.CeilToInt(BoosterTime-CurrentBoosterTime) / 60);
+        float seconds = Mathf.CeilToInt(BoosterTime - CurrentBoosterTime) % 60;
         
         TimeLabel.text = minutes+":"+Mathf.CeilToInt(seconds).ToString("00");
     }

@@ -14,7 +14,11 @@ public class LocationButtonPanel : MonoBehaviour
     public TextMeshProUGUI MoneyLabel;
     public int Index;
 
-    private int unlockLevel;
+    /// <summary>
+    /// Starts below any unlock level so the first UnlockLevel assignment, 0 included, updates the
+    /// label.
+    /// </summary>
+    private int unlockLevel = -1;
     /// <summary>
     /// Starts at a nonzero value so the first OfflineMoney assignment updates the label.
     /// </summary>

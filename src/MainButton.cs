@@ -2,8 +2,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Coffee.UIExtensions;
-using DG.Tweening;
-using JalsaZo.IWalker;
 using JalsaZo.Numbers;
 /// <summary>
 /// Upgrade button for one stat, selected by the GameObject's name, which must be exactly "Price",

@@ -88,7 +88,7 @@ public class SawController : MonoBehaviour {
 					// to the list, and the next pass cuts it, pays out and disarms it.
 					if(DestructibleObjects.Contains(ds)) {
 						ds.DamageAngle = 0;
-						long Money = ds.Damage(this.Length, this.GetCurrentPosition());
+						long Money = ds.Damage(this.Length, this.GetCurrentPosition()) * (long)GameInstance.current.PriceScale;
 						Vector3 pos = ds.transform.position;
 
 						pos.y += this.GetComponent<BoxCollider>().bounds.size.y;
@@ -117,8 +117,7 @@ public class SawController : MonoBehaviour {
             if (DestructibleObjects.Contains(ds))
             {
                 // On exit, an armed object is paid with the PriceScale multiplier, which is
-                // truncated to a whole number. The in-contact payout in OnTriggerStay does not
-                // apply that multiplier.
+                // truncated to a whole number, as the in-contact payout in OnTriggerStay is.
                 long Money = ds.Damage(Length, GetCurrentPosition()) * (long)GameInstance.current.PriceScale;
                 Vector3 pos = ds.transform.position;
 
