@@ -38,11 +38,9 @@ public class GameScene
         return obj;
     }
 
-    static T Text<T>(string name, Transform parent, string text = "") where T : Graphic
+    static T Child<T>(string name, Transform parent) where T : Graphic
     {
-        T graphic = Make(name, parent).AddComponent<T>();
-        if (graphic is TextMeshProUGUI label) label.text = text;
-        return graphic;
+        return Make(name, parent).AddComponent<T>();
     }
 
     static Button ButtonOn(GameObject obj)
@@ -78,14 +76,14 @@ public class GameScene
         Transform canvas = Make("Canvas").transform;
         Transform hud = Make("HUD", canvas).transform;
         var money = Make("Money", hud).AddComponent<MoneyHolder>();
-        money.Label = Text<TextMeshProUGUI>("Amount", money.transform);
+        money.Label = Child<TextMeshProUGUI>("Amount", money.transform);
 
         GameObject levelBarObject = Make("LevelBar", hud);
         var levelBar = levelBarObject.AddComponent<LevelBar>();
-        levelBar.Label = Text<TextMeshProUGUI>("Level", levelBarObject.transform);
+        levelBar.Label = Child<TextMeshProUGUI>("Level", levelBarObject.transform);
         levelBar.button = ButtonOn(Make("Claim", levelBarObject.transform));
         levelBar.ProgressBar = Make("Progress", levelBarObject.transform).AddComponent<ProgressBar>();
-        levelBar.ProgressBar.Bar = Text<Image>("Bar", levelBar.ProgressBar.transform);
+        levelBar.ProgressBar.Bar = Child<Image>("Bar", levelBar.ProgressBar.transform);
         levelBar.Component = levelBar.ProgressBar.transform;
 
         var upgradeParticle = Asset("Upgrade Particle");
@@ -98,11 +96,11 @@ public class GameScene
             obj.transform.localPosition = new Vector3(-450 + 180 * i, -800, 0);
             var button = ButtonOn(obj);
             var upgrade = obj.AddComponent<MainButton>();
-            upgrade.Label = Text<TextMeshProUGUI>("Label", obj.transform);
-            upgrade.Price = Text<TextMeshProUGUI>("Cost", obj.transform);
+            upgrade.Label = Child<TextMeshProUGUI>("Label", obj.transform);
+            upgrade.Price = Child<TextMeshProUGUI>("Cost", obj.transform);
             upgrade.On = on;
             upgrade.Off = off;
-            upgrade.Up = Text<Image>("Up", obj.transform);
+            upgrade.Up = Child<Image>("Up", obj.transform);
             upgrade.Up.gameObject.AddComponent<Animator>();
             upgrade.Touch = (Image)button.targetGraphic;
             upgrade.Touch.gameObject.AddComponent<Animator>();
@@ -122,7 +120,7 @@ public class GameScene
             ((RectTransform)obj.transform).sizeDelta = new Vector2(200, 80);
             var timer = obj.AddComponent<BoosterTimer>();
             timer.BoosterTime = 120;
-            timer.TimeLabel = Text<TextMeshProUGUI>("Time", obj.transform);
+            timer.TimeLabel = Child<TextMeshProUGUI>("Time", obj.transform);
             return timer;
         }).ToArray();
         boosters.BoosterItems = new[] { "Price Booster", "Length Booster" }.Select(name =>
@@ -130,7 +128,7 @@ public class GameScene
             GameObject obj = Make(name, boostersObject.transform, false);
             ButtonOn(obj);
             var item = obj.AddComponent<BoosterItem>();
-            item.TimerLabel = Text<Image>("Timer", obj.transform);
+            item.TimerLabel = Child<Image>("Timer", obj.transform);
             item.BoosterTimer = 15;
             return item;
         }).ToArray();
@@ -144,18 +142,18 @@ public class GameScene
             obj.AddComponent<Button>();
             var entry = obj.AddComponent<LocationButtonPanel>();
             entry.Index = i;
-            entry.Locked = Text<Image>("Locked", obj.transform);
-            entry.Unlocked = Text<Image>("Unlocked", obj.transform);
-            entry.UnlockLabel = Text<TextMeshProUGUI>("Unlock", obj.transform);
-            entry.MoneyLabel = Text<TextMeshProUGUI>("Income", obj.transform);
+            entry.Locked = Child<Image>("Locked", obj.transform);
+            entry.Unlocked = Child<Image>("Unlocked", obj.transform);
+            entry.UnlockLabel = Child<TextMeshProUGUI>("Unlock", obj.transform);
+            entry.MoneyLabel = Child<TextMeshProUGUI>("Income", obj.transform);
         }
         GameObject welcomeObject = Make("WelcomePanel", canvas, false);
         var welcome = welcomeObject.AddComponent<WelcomePanel>();
-        welcome.Money = Text<TextMeshProUGUI>("Money", welcomeObject.transform);
+        welcome.Money = Child<TextMeshProUGUI>("Money", welcomeObject.transform);
         welcome.Collect = ButtonOn(Make("Collect", welcomeObject.transform));
         GameObject levelUpObject = Make("LevelUpPanel", canvas, false);
         var levelUp = levelUpObject.AddComponent<LevelUpPanel>();
-        levelUp.Money = Text<TextMeshProUGUI>("Reward", levelUpObject.transform);
+        levelUp.Money = Child<TextMeshProUGUI>("Reward", levelUpObject.transform);
         levelUp.Collect = ButtonOn(Make("Collect", levelUpObject.transform));
         levelUp.CollectX2 = ButtonOn(Make("Collect x2", levelUpObject.transform));
 

@@ -12,7 +12,6 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public float fillAmount = 1;
-        public Sprite sprite;
         public Sprite overrideSprite;
     }
 

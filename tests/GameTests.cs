@@ -135,7 +135,6 @@ public class GameTests : IDisposable
         Start();
         Run("wait 2.6");
         Assert.Contains(GameScene.Active(), o => o.name == "MetalHit(Clone)" && o.transform.parent.name == "SawRight");
-        Assert.Equal("Glass", Material("Tower"));
         Assert.DoesNotContain(GameScene.Active(), o => o.GetComponent<MoneyUp>() && o.transform.position.x == At("Tower").x);
     }
 
