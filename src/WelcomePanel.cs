@@ -32,7 +32,6 @@ public class WelcomePanel : MonoBehaviour
     {
         Taptic.Vibrate();
         GameInstance.current.Money += earned;
-        earned = 0;
         Saves.SetData("LastDate", DateTime.Now.Ticks);
         gameObject.SetActive(false);
     }
