@@ -90,13 +90,8 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object
         {
             if (loaded.TryGetValue(path, out Object found) && found is T asset) return asset;
-            string name = path.Split('/').Last();
-            Object made;
-            if (typeof(Component).IsAssignableFrom(typeof(T)))
-                made = new GameObject(name) { asset = true }.AddComponent(typeof(T));
-            else
-                made = (Object)Activator.CreateInstance(typeof(T));
-            made.name = name;
+            // The scripts load only components.
+            Object made = new GameObject(path.Split('/').Last()) { asset = true }.AddComponent(typeof(T));
             return (T)(loaded[path] = made);
         }
     }
