@@ -52,6 +52,6 @@ public class BoosterItem : MonoBehaviour
         float minutes = Mathf.Floor((BoosterTimer-CurrentTime) / 60);
         float seconds = (BoosterTimer - CurrentTime) % 60;
         
-        CurrentTime += Time.fixedDeltaTime;
+        CurrentTime += Time.deltaTime;
     }
 }

@@ -55,7 +55,7 @@ public class BoosterTimer : MonoBehaviour
             }
         }
 
-        CurrentBoosterTime += Time.fixedDeltaTime;
+        CurrentBoosterTime += Time.deltaTime;
         
         // The time left is rounded up first: e.g. 95.3 s left gives 96, shown as 1:36, and
         // 119.98 s gives 2:00.

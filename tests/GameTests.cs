@@ -314,6 +314,8 @@ public class GameTests : IDisposable
         Start();
         Run("wait 60.1");
         Assert.True(Shown("Price Booster"));
+        Run("wait 14");
+        Assert.True(Shown("Price Booster"));
         Run("click Price Booster");
         Assert.False(Shown("Price Booster"));
         Assert.Contains("Appodeal: rewarded video played", log.ToString());
@@ -322,7 +324,9 @@ public class GameTests : IDisposable
         Assert.Equal("2:00", Text("PriceTimer/Time"));
         Run("wait 1");
         Assert.Equal("1:59", Text("PriceTimer/Time"));
-        Run("wait 100");
+        Run("wait 118");
+        Assert.Equal("0:01", Text("PriceTimer/Time"));
+        Run("wait 1.1");
         Assert.False(Shown("PriceTimer"));
         Assert.Equal(1, GameInstance.current.PriceScale);
     }
