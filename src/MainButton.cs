@@ -141,9 +141,8 @@ public class MainButton : MonoBehaviour {
 
     /// <summary>
     /// Every button checks all six stats, not only its own, so any affordable upgrade anywhere
-    /// triggers a redraw of every button. This keeps the On/Off sprite in step as money rises. The
-    /// flag is never set back to true when money falls, so a sprite can stay On until the next
-    /// purchase or affordable moment.
+    /// triggers a redraw of every button. This keeps the On/Off sprite in step as money rises, and a
+    /// button that shows On redraws too, so it turns Off once money falls below its cost.
     /// </summary>
     void Update() {
 
@@ -165,7 +164,7 @@ public class MainButton : MonoBehaviour {
         if (GameInstance.current.OfflineLevel < 100 && GameInstance.current.Money >= GameEconomy.current.CostOffline(GameInstance.current.OfflineLevel)) {
             needchange = true;
         }
-        if (needchange == false) return;
+        if (needchange == false && Touch.overrideSprite != On) return;
         switch (name) {
             case "Price":
                 needchange = false;
