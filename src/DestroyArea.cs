@@ -21,10 +21,9 @@ public class DestroyArea : MonoBehaviour
         if (rend)
         {
             Debug.Log("Dest:" + rend.name);
-            // A fresh enumerator is passed here, so this stop call does not match the coroutine
-            // started below.
-            StopCoroutine(rend.DestroyWaitForRespawn(0.1f));
-            StartCoroutine(rend.DestroyWaitForRespawn(0.1f));
+            // The building runs its own respawn, so a second exit restarts it instead of adding one.
+            rend.StopAllCoroutines();
+            rend.StartCoroutine(rend.DestroyWaitForRespawn(0.1f));
         }
     }
 

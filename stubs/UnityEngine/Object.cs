@@ -122,8 +122,7 @@ namespace UnityEngine
         internal readonly List<Engine.Routine> routines = new List<Engine.Routine>();
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
-        // Stops only the coroutine that was started with this same enumerator.
-        public void StopCoroutine(IEnumerator routine) => routines.RemoveAll(r => r.enumerator == routine);
+        public void StopAllCoroutines() => routines.Clear();
     }
 
     public class Transform : Component
