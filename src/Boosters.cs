@@ -14,11 +14,13 @@ public class Boosters : MonoBehaviour
     public BoosterItem[] BoosterItems;
     private float CurrentBoostersShowTime;
     private long CurrentBoosterIndex = 0;
+    private Vector3 BlowScale;
     
     // Start is called before the first frame update
     void Start()
     {
         Blow.gameObject.SetActive(false);
+        BlowScale = Blow.transform.localScale;
         CurrentBoosterIndex = 0;
         CurrentBoostersShowTime = 0;
         
@@ -36,9 +38,9 @@ public class Boosters : MonoBehaviour
         int visibleCount = 0;
         BoosterTimers[index].Force();
         Blow.enableEmission = true;
-        Blow.transform.localScale *= (float)GameInstance.current.LengthLevel / 12f;
-        // Only x is checked; e.g. LengthLevel 6 halves the current scale, and any x below 10 sets
-        // all axes to 10.
+        Blow.transform.localScale = BlowScale * (float)GameInstance.current.LengthLevel / 12f;
+        // Only x is checked; e.g. LengthLevel 6 halves the scale that Blow had at Start, and any x
+        // below 10 sets all axes to 10.
         Blow.transform.localScale = Blow.transform.localScale.x < 10f ? new Vector3(10, 10, 10): Blow.transform.localScale;
         Blow.gameObject.SetActive(true);
         Blow.Play();
