@@ -38,7 +38,7 @@ public class Boosters : MonoBehaviour
         int visibleCount = 0;
         BoosterTimers[index].Force();
         Blow.enableEmission = true;
-        Blow.transform.localScale = BlowScale * (float)GameInstance.current.LengthLevel / 12f;
+        Blow.transform.localScale = BlowScale * GameInstance.current.LengthLevel / 12f;
         // Only x is checked; e.g. LengthLevel 6 halves the scale that Blow had at Start, and any x
         // below 10 sets all axes to 10.
         Blow.transform.localScale = Blow.transform.localScale.x < 10f ? new Vector3(10, 10, 10): Blow.transform.localScale;
@@ -60,7 +60,7 @@ public class Boosters : MonoBehaviour
     {
         if (CurrentBoostersShowTime >= BoostersShowTime)
         {
-            if (AppodealAds.Unity.Api.Appodeal.canShow(128))
+            if (AppodealAds.Unity.Api.Appodeal.canShow(AppodealAds.Unity.Api.Appodeal.REWARDED_VIDEO))
             {
                 // The index advances even when no offer is shown, so a skipped slot is not retried
                 // until the cycle comes round again.
