@@ -38,7 +38,7 @@ public class LevelBar : MonoBehaviour
         {
             Level = GameInstance.current.Level;
             CurrentExp = GameInstance.current.CurrentExp;
-            this.ProgressBar.Value = (float)CurrentExp / (float)GameEconomy.current.CostLevel(Level);
+            this.ProgressBar.Value = (float)CurrentExp / GameEconomy.current.CostLevel(Level);
 
             Label.text = "LEVEL " + Level;
 

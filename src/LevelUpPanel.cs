@@ -63,7 +63,7 @@ public class LevelUpPanel : MonoBehaviour
         }
         // Exp resets and money is paid at the old level before Level is incremented.
         GameInstance.current.CurrentExp = 0;
-        GameInstance.current.Money += GameEconomy.current.LevelReward(GameInstance.current.Level)*(long)Multiple;
+        GameInstance.current.Money += GameEconomy.current.LevelReward(GameInstance.current.Level)*Multiple;
         GameInstance.current.Level++;
         // Finishing levels 1 and 2 closes their tutorial hints for good.
         if (GameInstance.current.Level == 2)
