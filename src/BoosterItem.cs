@@ -49,8 +49,6 @@ public class BoosterItem : MonoBehaviour
 
         // Fill runs from 0 to 1 over BoosterTimer seconds, e.g. 15 of 30 gives 0.5.
         TimerLabel.fillAmount = CurrentTime/BoosterTimer;
-        float minutes = Mathf.Floor((BoosterTimer-CurrentTime) / 60);
-        float seconds = (BoosterTimer - CurrentTime) % 60;
         
         CurrentTime += Time.deltaTime;
     }
