@@ -134,10 +134,3 @@ namespace UnityEngine
             + (p.Value is int ? "i" : p.Value is float ? "f" : "s") + "\t" + Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
     }
 }
-
-namespace UnityEngine.Serialization
-{
-    // BoosterTimer.cs imports this namespace; nothing in the game uses its attribute.
-    [AttributeUsage(AttributeTargets.Field)]
-    public class FormerlySerializedAsAttribute : Attribute { }
-}
