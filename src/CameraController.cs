@@ -24,14 +24,14 @@ public class CameraController : MonoBehaviour
 
     void OnTriggerStay(Collider other)
     {
-        DestructibleObject rend = other.GetComponent<DestructibleObject>();
-        if (rend)
+        DestructibleObject destructible = other.GetComponent<DestructibleObject>();
+        if (destructible)
         {
             // Only objects whose box collider contains the saw's current point go transparent, not
             // everything the trigger touches.
-            if (rend.GetComponent<BoxCollider>().bounds.Contains(Saw.GetCurrentPosition()))
+            if (destructible.GetComponent<BoxCollider>().bounds.Contains(Saw.GetCurrentPosition()))
             {
-                rend.TransperentForce();
+                destructible.TransperentForce();
             }
         }
     }
@@ -40,7 +40,7 @@ public class CameraController : MonoBehaviour
 
     Material[] materials;
     SawController Saw;
-    DestructibleObject rend;
+    DestructibleObject destructible;
     public void CameraHandle()
     {
         CameraAnimator.speed = 1;
@@ -60,16 +60,16 @@ public class CameraController : MonoBehaviour
         // Zoom grows with saw length: length 1 gives size 11, length 10 about 24.8.
         Camera.orthographicSize = 10f + Mathf.Pow(Saw.Length, 1.17f);
 
-        Vector3 rendPos = Saw.GetCurrentPosition();
-        Vector3 castVector = Camera.ScreenToWorldPoint(new Vector3(Screen.width / 2, Screen.height / 2, Camera.nearClipPlane)) - rendPos;
+        Vector3 sawPos = Saw.GetCurrentPosition();
+        Vector3 castVector = Camera.ScreenToWorldPoint(new Vector3(Screen.width / 2, Screen.height / 2, Camera.nearClipPlane)) - sawPos;
         // Every hit along the ray toward the screen centre, up to 100 units, is made transparent.
-        RaycastHit[] hitInfo = Physics.RaycastAll(rendPos, castVector, 100f);
+        RaycastHit[] hitInfo = Physics.RaycastAll(sawPos, castVector, 100f);
         foreach (RaycastHit hit in hitInfo)
         {
-            rend = hit.transform.GetComponent<DestructibleObject>();
-            if (rend)
+            destructible = hit.transform.GetComponent<DestructibleObject>();
+            if (destructible)
             {
-                rend.TransperentForce();
+                destructible.TransperentForce();
             }
         }
     }

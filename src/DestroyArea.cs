@@ -17,13 +17,13 @@ public class DestroyArea : MonoBehaviour
     /// </summary>
     void OnTriggerExit(Collider other)
     {
-        DestructibleObject rend = other.GetComponent<DestructibleObject>();
-        if (rend)
+        DestructibleObject destructible = other.GetComponent<DestructibleObject>();
+        if (destructible)
         {
-            Debug.Log("Dest:" + rend.name);
+            Debug.Log("Dest:" + destructible.name);
             // The building runs its own respawn, so a second exit restarts it instead of adding one.
-            rend.StopAllCoroutines();
-            rend.StartCoroutine(rend.DestroyWaitForRespawn(0.1f));
+            destructible.StopAllCoroutines();
+            destructible.StartCoroutine(destructible.DestroyWaitForRespawn(0.1f));
         }
     }
 
