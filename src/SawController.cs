@@ -55,15 +55,15 @@ public class SawController : MonoBehaviour {
 		DestructibleObject ds = other.GetComponent<DestructibleObject>();
 		if(ds) {
 			Vector3 size = ds.GetComponent<BoxCollider>().bounds.size;
-			Vector3 left = ds.transform.position;
-			left.y = size.y = 0;
+			Vector3 center = ds.transform.position;
+			center.y = size.y = 0;
 			// Radius is half the horizontal diagonal of the object's bounds, with y set to 0. For
 			// example, a size of 2 by 2 gives a radius of about 1.41.
-			float Radius = Vector3.Distance(left, left + (size / 2));
-			float Length2 = Vector3.Distance(this.GetCurrentPosition(), left) + Radius;
+			float Radius = Vector3.Distance(center, center + (size / 2));
+			float reach = Vector3.Distance(this.GetCurrentPosition(), center) + Radius;
 			// This is a reach test: the distance from the pivot to the object's centre, plus that
 			// radius, must fit within 1.4 times the saw length.
-			if(this.Length * 1.4 >= Length2) {
+			if(this.Length * 1.4 >= reach) {
 				DestructibleObjects.Add(ds);
 			}
 		}
@@ -75,11 +75,11 @@ public class SawController : MonoBehaviour {
 		DestructibleObject ds = other.GetComponent<DestructibleObject>();
 		if(ds && ds.GetComponent<Renderer>()) {
 			Vector3 size = ds.GetComponent<BoxCollider>().bounds.size;
-			Vector3 left = ds.transform.position;
-			left.y = size.y = 0;
-			float Radius = Vector3.Distance(left, left + (size / 2));
-			float Length2 = Vector3.Distance(this.GetCurrentPosition(), left) + Radius;
-			if(this.Length * 1.4 >= Length2) {
+			Vector3 center = ds.transform.position;
+			center.y = size.y = 0;
+			float Radius = Vector3.Distance(center, center + (size / 2));
+			float reach = Vector3.Distance(this.GetCurrentPosition(), center) + Radius;
+			if(this.Length * 1.4 >= reach) {
 				ds.DamageAngle += GameEconomy.current.GetSpeed(GameInstance.current.SpeedLevel) * Time.deltaTime;
 				// Damage builds up at the current speed level and fires once it reaches the speed
 				// of level 100, so higher speed levels reach that threshold sooner.
