@@ -65,7 +65,7 @@ public class GameTests : IDisposable
     static long Money => GameInstance.current.Money;
 
     [Fact]
-    public void Job1_StartSpawnsTheSavedLayoutAndOpensTheGame()
+    public void StartSpawnsTheSavedLayoutAndOpensTheGame()
     {
         Start(("0SawX", 2f));
         Assert.Contains("FB: app activated", log.ToString());
@@ -81,7 +81,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job2_SawSwingsAtItsSpeedAndLengthAndATapOverGroundSwapsThePivot()
+    public void SawSwingsAtItsSpeedAndLengthAndATapOverGroundSwapsThePivot()
     {
         Start(("0_SpeedLevel", 50), ("0_LengthLevel", 3));
         Assert.True(At("SawRight").z > 0);
@@ -116,7 +116,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job3_BuildingsInReachAreCutForMoneyAndExp()
+    public void BuildingsInReachAreCutForMoneyAndExp()
     {
         Start();
         Run("wait 3.2");
@@ -155,7 +155,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job4_ABuildingThatLeavesThePlayAreaIsHiddenAndComesBack()
+    public void ABuildingThatLeavesThePlayAreaIsHiddenAndComesBack()
     {
         Start();
         Run("tap");
@@ -169,7 +169,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job5_CameraFollowsThePivotAndSeesThroughBuildings()
+    public void CameraFollowsThePivotAndSeesThroughBuildings()
     {
         Start();
         Run("wait 0.1");
@@ -184,7 +184,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job6_AnUpgradePaysRaisesTheLevelAndEndsTheLengthHint()
+    public void AnUpgradePaysRaisesTheLevelAndEndsTheLengthHint()
     {
         Start(("Money", 100L));
         Run("wait 0.1");
@@ -215,7 +215,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job7_FullExpIsClaimedForTheLevelReward()
+    public void FullExpIsClaimedForTheLevelReward()
     {
         Start(("CurrentExp", 184L));
         Run("click Collect");
@@ -264,7 +264,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job8_AnUnlockedLocationReplacesTheLayoutAndItsUpgradeLevels()
+    public void AnUnlockedLocationReplacesTheLayoutAndItsUpgradeLevels()
     {
         Start(("Level", 10), ("1_LengthLevel", 5));
         Run("click Locations");
@@ -295,7 +295,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job9_OtherUnlockedLocationsPayEverySecondAndShowTheLocationHint()
+    public void OtherUnlockedLocationsPayEverySecondAndShowTheLocationHint()
     {
         Start(("Level", 10), ("0SawX", -15f), ("0SawZ", -15f));
         Run("wait 3.05");
@@ -309,7 +309,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job10_ABoosterOfferGivesADoubledPriceForItsTime()
+    public void ABoosterOfferGivesADoubledPriceForItsTime()
     {
         Start();
         Run("wait 60.1");
@@ -345,7 +345,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job11_WelcomeBackPaysTheMinutesAwayAndProgressSurvivesARestart()
+    public void WelcomeBackPaysTheMinutesAwayAndProgressSurvivesARestart()
     {
         Start(("LastDate", DateTime.Now.AddMinutes(-10.5).Ticks), ("Level", 10));
         Assert.Equal("<sprite=0>610", Text("WelcomePanel/Money"));
@@ -370,7 +370,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job12_LevelChangesGoToAnalyticsAndAResumeActivatesTheApp()
+    public void LevelChangesGoToAnalyticsAndAResumeActivatesTheApp()
     {
         Start();
         GameInstance.current.Level = 3;
